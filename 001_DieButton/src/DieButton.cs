@@ -30,6 +30,20 @@ namespace DieButton
 		private diePosition itsPosition;
 		private System.Windows.Forms.ImageList imageList1;
 
+		/// <summary>
+		/// A new die is numbered, shares the one random generator and starts in the cup at home.
+		/// </summary>
+		public TDieButton()
+		{
+			InitializeComponent();
+			if( myRandInstance == null )
+				myRandInstance = new Random();
+			InstanceID = NextInstanceID++;
+			ClassInstanceCount++;
+			itsState = dieState.incup;
+			itsPosition = diePosition.home;
+		}
+
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick (e);
