@@ -63,7 +63,7 @@ public class PlayerDialogTests : IDisposable
 				Players(dialog).SetSelected(row, true);
 			Control<Button>(dialog, button).PerformClick();
 			if (dialog.DialogResult == DialogResult.None)
-				Control<Button>(dialog, "button1").PerformClick();
+				Control<Button>(dialog, "btnCancel").PerformClick();
 		};
 		timer.Start();
 		return dialog.ShowDialog();
@@ -124,7 +124,7 @@ public class PlayerDialogTests : IDisposable
 		frmPlayerEntryAndSelection dialog = Open("Ann", "Bob", "Cy");
 		Players(dialog).SetSelected(0, true);
 		Players(dialog).SetSelected(2, true);
-		Control<Button>(dialog, "button2").PerformClick();
+		Control<Button>(dialog, "btnDeleteSelected").PerformClick();
 
 		Assert.Equal(new string[] { "Bob" }, Names(dialog));
 		Assert.Equal(new string[] { "Bob" }, Names(Open()));
@@ -141,7 +141,7 @@ public class PlayerDialogTests : IDisposable
 		Assert.Equal("Cy", dialog.PlayerName(1));
 		Assert.Equal(0, dialog.HighScore(1));
 
-		Assert.Equal(DialogResult.Cancel, Choose(dialog, "button1", 1));
+		Assert.Equal(DialogResult.Cancel, Choose(dialog, "btnCancel", 1));
 		Assert.Equal("Ann", dialog.PlayerName(0));
 		Assert.Equal(2, dialog.PlayerList.Count);
 	}

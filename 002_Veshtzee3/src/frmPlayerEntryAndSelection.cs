@@ -20,7 +20,7 @@ namespace Veshtzee_3
 		public System.Collections.ArrayList allPlayerList; 
 		public System.Collections.ArrayList playingList;
 		private System.Windows.Forms.ListBox listAvailablePlayers;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblAvailablePlayers;
 		private System.Windows.Forms.Button btnPlay;
 
 		private FileStream fileReadStream;
@@ -30,8 +30,8 @@ namespace Veshtzee_3
 		private BinaryWriter binWriter;
 
 		private PlayerRecord aRecord;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnCancel;
+		private System.Windows.Forms.Button btnDeleteSelected;
 
 		public ArrayList PlayerList
 		{
@@ -118,9 +118,9 @@ namespace Veshtzee_3
 			this.btnAddPlayer = new System.Windows.Forms.Button();
 			this.listAvailablePlayers = new System.Windows.Forms.ListBox();
 			this.btnPlay = new System.Windows.Forms.Button();
-			this.label1 = new System.Windows.Forms.Label();
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
+			this.lblAvailablePlayers = new System.Windows.Forms.Label();
+			this.btnCancel = new System.Windows.Forms.Button();
+			this.btnDeleteSelected = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// txtPlayerAdd
@@ -160,33 +160,33 @@ namespace Veshtzee_3
 			this.btnPlay.Text = "Play With Selected";
 			this.btnPlay.Click += new System.EventHandler(this.btnPlay_Click);
 			// 
-			// label1
+			// lblAvailablePlayers
 			// 
-			this.label1.Location = new System.Drawing.Point(16, 88);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(184, 16);
-			this.label1.TabIndex = 4;
-			this.label1.Text = "Available Player List";
+			this.lblAvailablePlayers.Location = new System.Drawing.Point(16, 88);
+			this.lblAvailablePlayers.Name = "lblAvailablePlayers";
+			this.lblAvailablePlayers.Size = new System.Drawing.Size(184, 16);
+			this.lblAvailablePlayers.TabIndex = 4;
+			this.lblAvailablePlayers.Text = "Available Player List";
 			// 
-			// button1
+			// btnCancel
 			// 
-			this.button1.BackColor = System.Drawing.Color.LemonChiffon;
-			this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.button1.Location = new System.Drawing.Point(16, 344);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(64, 23);
-			this.button1.TabIndex = 5;
-			this.button1.Text = "Cancel";
+			this.btnCancel.BackColor = System.Drawing.Color.LemonChiffon;
+			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.btnCancel.Location = new System.Drawing.Point(16, 344);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.Size = new System.Drawing.Size(64, 23);
+			this.btnCancel.TabIndex = 5;
+			this.btnCancel.Text = "Cancel";
 			// 
-			// button2
+			// btnDeleteSelected
 			// 
-			this.button2.BackColor = System.Drawing.Color.LemonChiffon;
-			this.button2.Location = new System.Drawing.Point(104, 344);
-			this.button2.Name = "button2";
-			this.button2.Size = new System.Drawing.Size(104, 23);
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Delete Selected";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnDeleteSelected.BackColor = System.Drawing.Color.LemonChiffon;
+			this.btnDeleteSelected.Location = new System.Drawing.Point(104, 344);
+			this.btnDeleteSelected.Name = "btnDeleteSelected";
+			this.btnDeleteSelected.Size = new System.Drawing.Size(104, 23);
+			this.btnDeleteSelected.TabIndex = 6;
+			this.btnDeleteSelected.Text = "Delete Selected";
+			this.btnDeleteSelected.Click += new System.EventHandler(this.btnDeleteSelected_Click);
 			// 
 			// frmPlayerEntryAndSelection
 			// 
@@ -194,9 +194,9 @@ namespace Veshtzee_3
 			this.BackColor = System.Drawing.Color.LightBlue;
 			this.ClientSize = new System.Drawing.Size(232, 373);
 			this.ControlBox = false;
-			this.Controls.Add(this.button2);
-			this.Controls.Add(this.button1);
-			this.Controls.Add(this.label1);
+			this.Controls.Add(this.btnDeleteSelected);
+			this.Controls.Add(this.btnCancel);
+			this.Controls.Add(this.lblAvailablePlayers);
 			this.Controls.Add(this.btnPlay);
 			this.Controls.Add(this.listAvailablePlayers);
 			this.Controls.Add(this.btnAddPlayer);
@@ -424,7 +424,7 @@ namespace Veshtzee_3
 			}
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnDeleteSelected_Click(object sender, System.EventArgs e)
 		{
 			string nameVar;
 			for (int i = 0; i < listAvailablePlayers.SelectedItems.Count; i++)
