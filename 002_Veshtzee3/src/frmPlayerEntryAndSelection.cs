@@ -42,36 +42,25 @@ namespace Veshtzee_3
 		}
 		public string PlayerName(int indexNum)
 		{
-			PlayerRecord temp = new PlayerRecord();
-			temp = (playingList[indexNum]) as PlayerRecord;
-			return temp.Name;
+			return (playingList[indexNum] as PlayerRecord).Name;
 		}
 
 		public int HighScore(int indexNum)
 		{
-			PlayerRecord temp = new PlayerRecord();
-			temp = (playingList[indexNum]) as PlayerRecord;
-			return temp.HighScore;
+			return (playingList[indexNum] as PlayerRecord).HighScore;
 		}
 
 		public void SetHighScore(int indexNum, int scoreIn)
 		{
-			PlayerRecord temp = new PlayerRecord();
-			temp = (playingList[indexNum]) as PlayerRecord;
-			temp.HighScore = scoreIn;
-			playingList[indexNum] = temp;
+			(playingList[indexNum] as PlayerRecord).HighScore = scoreIn;
 		}
 		public int PlayerHighScore(int indexNum)
 		{
-			PlayerRecord temp = new PlayerRecord();
-			temp = (allPlayerList[indexNum]) as PlayerRecord;
-			return temp.HighScore;
+			return (allPlayerList[indexNum] as PlayerRecord).HighScore;
 		}
 		public string AllPlayerName(int indexNum)
 		{
-			PlayerRecord temp = new PlayerRecord();
-			temp = (allPlayerList[indexNum]) as PlayerRecord;
-			return temp.Name;
+			return (allPlayerList[indexNum] as PlayerRecord).Name;
 		}
 
 		/// <summary>
