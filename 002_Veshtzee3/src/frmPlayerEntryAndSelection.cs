@@ -369,13 +369,13 @@ namespace Veshtzee_3
 	/// </summary>
 	public void UpdateFile()
 	{
-		foreach (PlayerRecord farRecord in playingList)
+		foreach (PlayerRecord playingRecord in playingList)
 		{
-			foreach (PlayerRecord shortRecord in allPlayerList)
+			foreach (PlayerRecord storedRecord in allPlayerList)
 			{
-				if ((farRecord.Name == shortRecord.Name) && (farRecord.HighScore > shortRecord.HighScore))
+				if ((playingRecord.Name == storedRecord.Name) && (playingRecord.HighScore > storedRecord.HighScore))
 				{
-						shortRecord.HighScore = farRecord.HighScore;
+						storedRecord.HighScore = playingRecord.HighScore;
 					break;
 				}
 			}
